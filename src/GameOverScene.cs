@@ -90,7 +90,7 @@ public class GameOverScene : GameSceneControl
     {
     	switch (GameManager.Instance.GameMode)
     	{
-    	case GameMode.Classic:
+    	case GameMode.ClassicMode:
     		characterLink.material.mainTexture = classicCharTex;
     		break;
     	default:

@@ -5,7 +5,7 @@ using UnityEngine;
 /// Describes one page's grid; both borders are subtracted from PageSize and the remainder is split
 /// into equal cells.
 /// </summary>
-public struct PageSetup {
+public class PageSetup {
 	public Vector2 PageSize;
 	public int NumRows;
 	public int NumCols;

@@ -36,7 +36,7 @@ public class UIManager : MonoBehaviour
 	void OnSceneStateChanged()
 	{
 		GameMode mode = GameManager.Instance.GameMode;
-		if(mode == GameMode.Classic) {
+		if(mode == GameMode.ClassicMode) {
 			bgRenderer.renderer.sharedMaterial = classicBgMat;
 		} else {
 			bgRenderer.renderer.sharedMaterial = originalBgMat;

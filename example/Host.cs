@@ -135,6 +135,7 @@ public class Host
 		for(int i = 0; i < scene.marks.transform.childCount; i++) {
 			if(scene.marks.transform.GetChild(i).renderer.sharedMaterial.mainTexture == scene.marks.highlightTexture) parts.Add("highlight");
 		}
+		foreach(TextFx fx in UnityEngine.Object.FindObjectsOfType(typeof(TextFx))) parts.Add("fx=" + fx.transform.GetChild(0).GetComponent<NumberUI>().Text);
 		if(UIManager.Instance.hintScreen.activeSelf) parts.Add("hint");
 		if(InView(scene.nextChar.gameObject)) parts.Add("next-char-gold=" + scene.nextChar.textLink.Text);
 		if(InView(scene.eventStatus.gameObject)) parts.Add("event=" + scene.eventStatus.itemCount1.Text + "," + scene.eventStatus.itemCount2.Text);

@@ -117,7 +117,6 @@ public class Scene
 		game.AddComponent<GameManager>();
 		game.AddComponent<GameData>();
 		game.AddComponent<ScoreManager>();
-		var gameCenter = game.AddComponent<GameCenter>();
 		game.AddComponent<AdManager>();
 		game.AddComponent<PlatformSpecificUpdatorAndroid>().bundleVersion = "1.0";
 		GameObject audioFxObj = Obj("AudioFx", root);
@@ -246,8 +245,8 @@ public class Scene
 		s.Button("relax", lobbyGroup, 1.5f, -1, lobby, "OnStartGameRelaxBtn", true);
 		s.Button("homepage", lobbyGroup, -2, -4, lobby, "OnHomePageBtn", true);
 		s.Button("signin", lobbyGroup, -1, -4, lobby, "OnSignInOutBtn", true);
-		s.Button("community", lobbyGroup, 0, -4, gameCenter, "OnCommunityBtn", true);
-		s.Button("rate", lobbyGroup, 1, -4, gameCenter, "OnRateBtn", true);
+		s.Button("community", lobbyGroup, 0, -4, game.transform, "OnCommunityBtn", true);
+		s.Button("rate", lobbyGroup, 1, -4, game.transform, "OnRateBtn", true);
 		GameObject audioToggle = Obj("audio", lobbyGroup, 2, -4);
 		audioToggle.AddComponent<Collider>();
 		audioToggle.AddComponent<UIShowHideControl>();
@@ -329,6 +328,8 @@ public class Scene
 		s.Button("home", gameOverGroup, 0, -2, s.gameOver, "OnHomeBtn", true);
 		s.Button("share", gameOverGroup, 1.5f, -2, s.gameOver, "OnShareBtn", true);
 
+		// GameCenter is added last, so it starts, and signs in, after the UI that follows it.
+		game.AddComponent<GameCenter>();
 		s.root.SetActive(true);
 		return s;
 	}

@@ -10,13 +10,14 @@ namespace GooglePlayGames
 		static PlayGamesPlatform instance;
 		bool signedIn;
 
-		public static PlayGamesPlatform Instance { get { return instance; } }
-
-		public static PlayGamesPlatform Activate()
-		{
-			if(instance == null) instance = new PlayGamesPlatform();
-			return instance;
+		public static PlayGamesPlatform Instance {
+			get {
+				if(instance == null) instance = new PlayGamesPlatform();
+				return instance;
+			}
 		}
+
+		public static PlayGamesPlatform Activate() { return Instance; }
 
 		public void Authenticate(Action<bool> callback)
 		{

@@ -31,4 +31,32 @@ public class GameDataTests
 		Assert.Equal(2, GameData.Instance.GetAchievementIndexOfPageCount(69));
 		Assert.Equal(9, GameData.Instance.GetAchievementIndexOfPageCount(10000));
 	}
+
+	[Fact]
+	public void EventItemsAndCharactersKeepTheirBounds()
+	{
+		string data = Play.NewData();
+		Host host = Play.Start(data);
+		GameData gd = GameData.Instance;
+		gd.OnEatEventItem(1);
+		gd.OnEatEventItem(1);
+		Assert.Equal(0, gd.GetEventItem(-1));
+		Assert.Equal(0, gd.GetEventItem(2));
+		int count, next;
+		Assert.True(gd.GetNextChar(out count, out next));
+		Assert.Equal((40, 1), (count, next));
+		gd.CurrentCharacter = 14;
+		Assert.False(gd.GetNextChar(out count, out next));
+		Assert.Equal((3500, 14), (count, next));
+		Assert.Equal(3500, gd.GetGoldCountOfChar(99));
+		Assert.Equal(0, gd.GetGoldCountOfChar(-1));
+		host.Run("press signin");
+		gd.CurrentCharacter = 2;
+		Assert.Contains("YOUR_CHARACTER_ACHIEVEMENT_ID_14", Play.Output);
+		Assert.DoesNotContain("YOUR_CHARACTER_ACHIEVEMENT_ID_2 ", Play.Output);
+
+		Play.Start(data);
+		Assert.Equal(2, GameData.Instance.GetEventItem(1));
+		Assert.Equal(2, GameData.Instance.CurrentCharacter);
+	}
 }

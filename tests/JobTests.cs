@@ -75,7 +75,8 @@ public class JobTests
 
 		PlayScene scene = GameManager.Instance.playScene;
 		Assert.Equal(1, scene.ScoreCount);
-		while(scene.ScoreCount < 30) host.FlipPage();
+		for(int page = 2; page <= 30; page++) host.FlipPage();
+		Assert.Equal(30, scene.ScoreCount);
 		Assert.Contains("[play games] achievement YOUR_PAGE_ACHIEVEMENT_ID_1 100%", Play.Output);
 		Assert.DoesNotContain("YOUR_PAGE_ACHIEVEMENT_ID_2", Play.Output);
 		host.FlipPage(false);
@@ -194,7 +195,7 @@ public class JobTests
 	[Fact]
 	public void Job09_SignInResendsAchievementsAndDisconnectStopsAutoSignIn()
 	{
-		string data = Play.DataWith("{\"BestScoreClassic\":55}");
+		string data = Play.DataWith("{\"BestScoreClassic\":55,\"AchievePageLast\":2}");
 		Host host = Play.Start(data);
 		Assert.True(GameCenter.Instance.IsConnected);
 		Assert.Contains("achievement YOUR_PAGE_ACHIEVEMENT_ID_2 100%", Play.Output);

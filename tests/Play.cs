@@ -96,6 +96,7 @@ static class Play
 	/// <summary>Stands in the first page's hole (or elsewhere) until that page has flipped.</summary>
 	public static void FlipPage(this Host host, bool pass = true)
 	{
+		Assert.True(GameManager.Instance.IsPlaying, "not playing: " + host.Status());
 		int num = Page.PageNum;
 		Vector3 hole = Page.GetPassPosition();
 		host.Do(At("tap", pass ? hole : new Vector3(hole.x > 2.5f ? 0.7f : 4.3f, 0, hole.z > 2.5f ? 1 : 4)));

@@ -9,22 +9,12 @@ public class RuleTests
 {
 	static T Find<T>() { return (T)(object)Object.FindObjectsOfType(typeof(T))[0]; }
 
-	static PageSetup ArcadeGrid(System.Func<int, int, bool> allowed)
-	{
-		var ps = new PageSetup();
-		ps.ResetToDefault();
-		ps.NumCols = 5;
-		ps.NumRows = 4;
-		ps.LbBorder = new Vector2(0.25f, 0.7f);
-		ps.RtBorder = new Vector2(0.25f, 0.7f);
-		ps.PositionFunc = allowed;
-		return ps;
-	}
-
 	[Fact]
 	public void PageSetupSnapsToCellsAndTheNearestAllowedCell()
 	{
-		PageSetup ps = ArcadeGrid(null);
+		Play.Start();
+		var arcade = Find<ArcadeMode>();
+		PageSetup ps = arcade.GetPageSetup(71);
 		int x, y;
 		ps.PositionToCell(new Vector3(1.7f, 0, 2.9f), out x, out y);
 		Assert.Equal((1, 2), (x, y));
@@ -32,14 +22,14 @@ public class RuleTests
 		Assert.Equal((0, 3), (x, y));
 		Assert.Equal(new Vector3(1.6f, 0.3f, 2.95f), ps.PositionToCell(new Vector3(1.9f, 0.3f, 2.6f)));
 
-		ps = ArcadeGrid((cx, cy) => !(cx == 0 || cx == 4 || cy == 0));
+		ps = arcade.GetPageSetup(1);
 		ps.PositionToCell(new Vector3(0.3f, 0, 0.8f), out x, out y);
 		Assert.Equal((1, 1), (x, y));
 		ps.PositionToCell(new Vector3(4.7f, 0, 2.8f), out x, out y);
 		Assert.Equal((3, 2), (x, y));
 		Assert.False(ps.CheckPosition(5, 1));
 
-		ps = ArcadeGrid((cx, cy) => false);
+		ps.PositionFunc = (cx, cy) => false;
 		ps.PositionToCell(new Vector3(0.3f, 0, 0.8f), out x, out y);
 		Assert.Equal((0, 0), (x, y));
 	}

@@ -49,7 +49,6 @@ namespace UnityEngine
 
 		internal static void Report(Exception e)
 		{
-			EngineHost.Errors++;
 			Debug.LogError(e.ToString());
 		}
 
@@ -295,9 +294,6 @@ namespace UnityEngine
 	/// </summary>
 	public static class EngineHost
 	{
-		/// <summary>Exceptions thrown by scripts, which the engine logs and survives.</summary>
-		public static int Errors;
-
 		public static void Frame(float deltaTime) { Engine.Frame(deltaTime); }
 
 		/// <summary>Runs the span of game time in frames of the given length.</summary>
@@ -340,7 +336,6 @@ namespace UnityEngine
 		{
 			Engine.Reset();
 			PlayerPrefs.Unload();
-			Errors = 0;
 		}
 	}
 }

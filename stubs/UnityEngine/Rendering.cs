@@ -86,7 +86,6 @@ namespace UnityEngine
 				far = Math.Min(far, Math.Max(t1, t2));
 				if(near > far) return false;
 			}
-			hit.distance = near;
 			hit.point = ray.GetPoint(near);
 			return true;
 		}

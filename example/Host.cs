@@ -40,8 +40,7 @@ public class Host
 			case "drag": Touch(w, "OnMouseDrag"); break;
 			case "up": Touch(w, "OnMouseUp"); break;
 			case "tap":
-				Touch(w, "OnMouseDown");
-				Touch(w, "OnMouseUp");
+				if(Touch(w, "OnMouseDown")) Touch(w, "OnMouseUp");
 				break;
 			case "focus": EngineHost.Broadcast("OnApplicationFocus", w[1] == "on"); break;
 			case "buttons": Console.WriteLine("buttons: " + string.Join(" ", scene.buttons.Keys.Where(n => Untouchable(n) == null))); break;
@@ -88,15 +87,16 @@ public class Host
 		EngineHost.SendMouse(go, "OnMouseUpAsButton");
 	}
 
-	void Touch(string[] w, string message)
+	bool Touch(string[] w, string message)
 	{
 		if(!scene.input.GetComponent<Collider>().enabled) {
 			Console.WriteLine("refused: the ground takes no touch now");
-			return;
+			return false;
 		}
 		Vector3 world = PlayGround.Instance.transform.TransformPoint(new Vector3(Num(w[1]), 0, Num(w[2])));
 		EngineHost.SetMousePosition(Camera.main.WorldToScreenPoint(world));
 		EngineHost.SendMouse(scene.input, message);
+		return true;
 	}
 
 	public string Status()

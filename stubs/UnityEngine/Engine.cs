@@ -294,8 +294,6 @@ namespace UnityEngine
 	/// </summary>
 	public static class EngineHost
 	{
-		public static void Frame(float deltaTime) { Engine.Frame(deltaTime); }
-
 		/// <summary>Runs the span of game time in frames of the given length.</summary>
 		public static void Run(float seconds, float frame = 1f / 30f)
 		{

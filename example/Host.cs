@@ -111,6 +111,7 @@ public class Host
 		}
 		if(PageManager.Instance.Paused) parts.Add("pages-stopped");
 		if(scene.buttons["hand"].activeInHierarchy) parts.Add("hand=" + F(scene.buttons["hand"].transform.localPosition.x) + "," + F(scene.buttons["hand"].transform.localPosition.y));
+		if(scene.dragHand.gameObject.activeInHierarchy) parts.Add("drag-hand=" + F(scene.dragHand.localPosition.x) + "," + F(scene.dragHand.localPosition.y));
 		parts.Add("player=" + P(gm.PlayerPosition));
 		if(gm.playScene != null) parts.Add("score=" + gm.playScene.ScoreCount);
 		parts.Add("gold=" + ScoreManager.Instance.GoldCount + " char=" + GameData.Instance.CurrentCharacter);

@@ -22,6 +22,7 @@ public class Scene
 	public EventStatusUI eventStatus;
 	public GameObject localizedNotice;
 	public SpriteRenderer logo, storeBadge;
+	public Transform dragHand;
 	public Dictionary<string, GameObject> buttons = new Dictionary<string, GameObject>();
 
 	static Texture2D Tex(string name) { return new Texture2D(4, 4) { name = name }; }
@@ -226,7 +227,7 @@ public class Scene
 		nextCharUI.textLink = Number("nextCharGold", nextChar.transform);
 		nextCharUI.charLink = Quad("nextCharacter", nextChar.transform, 1).transform;
 
-		var dragHand = Quad("dragHand", ui.transform).transform;
+		var dragHand = s.dragHand = Quad("dragHand", ui.transform).transform;
 		dragHand.gameObject.SetActive(false);
 		var tutorialMsg = SpriteObj("tutorialMessage", ui.transform, 0, 2);
 

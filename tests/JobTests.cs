@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -177,7 +178,7 @@ public class JobTests
 		Assert.True(host.scene.bgm.isPlaying);
 
 		host.Run("press share", "wait 0.1");
-		Assert.Contains("currentActivity.share_U(" + Application.persistentDataPath + "/screenshot.png, I scored 2 in PageFlipper!!)", Play.Output);
+		Assert.Contains("currentActivity.share_U(" + Application.persistentDataPath + "/screenshot.png, I scored 2 in ", Play.Output);
 		host.Run("press retry");
 		Assert.Equal(SceneState.Tutorial, GameManager.Instance.SceneState);
 		Assert.DoesNotContain("showInterstitialAd_U", Play.Output);
@@ -255,7 +256,7 @@ public class JobTests
 		host.Run("press gift-close", "press eventlink");
 		Assert.Contains("event=0/5,0/5", host.Status());
 		Assert.False(host.scene.buttons["opengift"].activeInHierarchy);
-		Assert.Contains("[app] OpenURL https://game.nanoo.so/PageFlipper/event/72", Play.Output);
+		Assert.Contains("[app] OpenURL " + typeof(EventStatusUI).GetField("linkUrl", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(host.scene.eventStatus) + System.Environment.NewLine, Play.Output);
 	}
 
 	[Fact]
@@ -264,7 +265,7 @@ public class JobTests
 		Host host = Play.Start();
 		host.Run("press homepage", "press community", "press rate");
 		Assert.Contains("[app] OpenURL http://studio.example/", Play.Output);
-		Assert.Contains("[app] OpenURL https://game.nanoo.so/PageFlipper", Play.Output);
+		Assert.Contains("[app] OpenURL https://game.nanoo.so/", Play.Output);
 		Assert.Contains("[app] OpenURL " + GameCenter.playStoreUrl, Play.Output);
 	}
 

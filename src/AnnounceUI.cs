@@ -72,6 +72,7 @@ public class AnnounceUI : PopupUI
         AnnounceData.Info info = data.InfoAt(currentIndex);
         data.DownloadBanner(info.bannerUrl, () =>
         {
+            if (index != currentIndex) return;
             bannerImage.sprite = data.banner;
             // The banner is scaled so that its width matches 420 pixels.
             bannerImage.transform.localScale = bannerImageOriginScale * (420.0f / bannerImage.sprite.rect.width);

@@ -78,6 +78,7 @@ public class CountView : MonoBehaviour {
 	}
 	
 	public void UpdateInstant() {
+		if (infoArr == null) return;
 		for (int i=0; i<maxCount; ++i) {
 			IconInfo info = infoArr[i];
 			bool v = (i < curCount);
@@ -90,6 +91,7 @@ public class CountView : MonoBehaviour {
 	}
 
 	private void UpdateView() {
+		if (infoArr == null) return;
 		for (int i=0; i<maxCount; ++i) {
 			IconInfo info = infoArr[i];
 			bool v = (i < curCount);

@@ -39,7 +39,7 @@ public class NumberUI : MonoBehaviour {
 			if (textColor != value) {
 				textColor = value;
 				foreach (SpriteRenderer s in sprites) {
-					s.color = textColor;
+					if (s != null) s.color = textColor;
 				}
 			}
 		}
@@ -114,7 +114,7 @@ public class NumberUI : MonoBehaviour {
 		}
 		// Glyphs left over from a longer previous text are destroyed from the end.
 		for (int i=sprites.Count - 1; i>=text.Length; --i) {
-			Destroy(sprites[i].gameObject);
+			if (sprites[i] != null) Destroy(sprites[i].gameObject);
 			sprites.RemoveAt(i);
 		}
 	}

@@ -141,7 +141,10 @@ public class JobTests
 	[Fact]
 	public void Job07_ThreePausesAGameAndLosingFocusPauses()
 	{
-		Host host = Play.Start();
+		Host host = Play.Launch(Play.NewData());
+		// The count view may start after PlaySceneUI has hidden it and set the count.
+		host.scene.pauseCount.gameObject.SetActive(false);
+		host.Run("wait 1");
 		host.ClassicTutorial();
 		host.Run(Play.At("tap", Play.Page.GetPassPosition()), "wait 0.6", "press pause");
 		Assert.True(GameManager.Instance.Paused);

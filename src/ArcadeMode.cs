@@ -262,8 +262,8 @@ public class ArcadeMode : GameModeLogic {
 			}
 			return ItemType.Event2;
 		}
-		int first = 2;
-		int last = 6;
+		int first = (int)ItemType.RedGold;
+		int last = (int)ItemType.Event1;
 		// Below page 70, half the rolls pick Shield, Star or Magnet evenly; otherwise the cast
 		// range 2 to 5 of ItemType is used, with 6 excluded by Random.Range.
 		if(nextPageNum < 70 && Random.Range(0, 2) == 0) {

@@ -11,10 +11,10 @@ public class GameData : GameDataBase {
 	private static readonly string ACHIEVE_PAGE_LAST = "AchievePageLast";
 	private static readonly string AUDIO_ENABLED = "AudioEnabled";
 
-	private int[] playCounts = new int[3];
-	private SecureInt[] lastScores = SecureIntMgr.Instance.CreateSecureIntArray(3);
-	private SecureInt[] bestScores = SecureIntMgr.Instance.CreateSecureIntArray(3);
-	private bool[] lastScoreNeedPost = new bool[3];
+	private int[] playCounts = new int[(int)GameMode.ModeCount];
+	private SecureInt[] lastScores = SecureIntMgr.Instance.CreateSecureIntArray((int)GameMode.ModeCount);
+	private SecureInt[] bestScores = SecureIntMgr.Instance.CreateSecureIntArray((int)GameMode.ModeCount);
+	private bool[] lastScoreNeedPost = new bool[(int)GameMode.ModeCount];
 	private SecureInt[] eventItemCounts = SecureIntMgr.Instance.CreateSecureIntArray(2);
 	private CountsForAchievements goldCountForCharacters = new CubeCountForCharacters();
 	private CountsForAchievements pageCountForAchievements = new PageCountForAchievements();
@@ -104,7 +104,7 @@ public class GameData : GameDataBase {
 		for(int i = 0; i < bestScores.Length; ++i) {
 			bestScores[i].Value = PlayerPrefs.GetInt(BEST_SCORE_KEYS[i], 0);
 		}
-		for(int i = 0; i < 3; ++i) {
+		for(int i = 0; i < (int)GameMode.ModeCount; ++i) {
 			GameMode m = (GameMode)i;
 			// Keys are built from the GameMode names, so renaming an enum member loses its saved
 			// count.
@@ -121,7 +121,7 @@ public class GameData : GameDataBase {
 		for(int i = 0; i < bestScores.Length; ++i) {
 			PlayerPrefs.SetInt(BEST_SCORE_KEYS[i], bestScores[i].Value);
 		}
-		for(int i = 0; i < 3; ++i) {
+		for(int i = 0; i < (int)GameMode.ModeCount; ++i) {
 			GameMode m = (GameMode)i;
 			PlayerPrefs.SetInt("PlayCount" + m.ToString(), playCounts[i]);
 		}

@@ -252,7 +252,7 @@ public class RelaxMode
     ItemType RandomItem(int nextPageNum)
     {
         // Values from index 2 of ItemType onward are treated as random-item types.
-        int startIndex = 2;
+        int startIndex = (int)ItemType.RedGold;
         int count = System.Enum.GetValues(typeof(ItemType)).Length;
 
         // Before page 70, half the time the item is chosen evenly from Shield, Star and Magnet.

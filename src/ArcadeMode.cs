@@ -149,8 +149,7 @@ public class ArcadeMode : GameModeLogic {
 		if(PlayGround.Instance.FindItemNearTo(pos, 0.3f) != null) {
 			return null;
 		}
-		ItemControl ie = PlayGround.Instance.CreateItem(pos, itemType);
-		return ie;
+		return PlayGround.Instance.CreateItem(pos, itemType);
 	}
 
 	protected Vector3 GetItemGenPosition(PageSetup pageSetup) {
@@ -278,8 +277,7 @@ public class ArcadeMode : GameModeLogic {
 					break;
 			}
 		}
-		ItemType n = (ItemType)Random.Range(first, last);
-		return n;
+		return (ItemType)Random.Range(first, last);
 	}
 
 	protected void CreateRandomItem(PageSetup pageSetup, int nextPageNum) {

@@ -55,8 +55,7 @@ public class GameData : GameDataBase {
 	}
 
 	public int PlayCountOf(GameMode m) {
-		int i = (int)m;
-		return playCounts[i];
+		return playCounts[(int)m];
 	}
 
 	public int BestScore(GameMode m) {

@@ -54,7 +54,7 @@ public class GroundPage : MonoBehaviour {
 	void OnFlippedPage(PageControl pc, bool passed) {
 		Vector3 lpos = holeMark.localPosition;
 		// The hole mark is sized to one cell, with the page's y axis mapped to local z.
-		Vector3 lscale = (Vector3)pc.PageSetup.CellSize;
+		Vector3 lscale = pc.PageSetup.CellSize;
 		lscale.z = 1;
 
 		lpos.x = pc.holePosition.x;

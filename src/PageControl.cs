@@ -161,9 +161,7 @@ public class PageControl : MonoBehaviour {
 		Vector2 cellSize = this.PageSetup.CellSize;
 
 		// Strict comparisons: a player exactly on the cell edge does not pass.
-		bool passed = Mathf.Abs(r.x) < (cellSize.x/2) && Mathf.Abs(r.z) < (cellSize.y/2);
-
-		return passed;	
+		return Mathf.Abs(r.x) < (cellSize.x/2) && Mathf.Abs(r.z) < (cellSize.y/2);
 	}
 	#endregion
 

@@ -142,9 +142,8 @@ public class PageManager : MonoBehaviour {
 
 	public void CreateNextPage()
 	{
-		int pageNum=0;
 		// Page numbers start at 1 after a reset, because the sequence is pre-incremented.
-		pageNum=++pageNumSeq;
+		int pageNum=++pageNumSeq;
 		var pageSetup=GameManager.Instance.GetPageSetup(pageNum);
 		lastPageMaterial=lastPageMaterial.Next();
 		CreateNextPage(pageSetup,pageNum);

@@ -58,8 +58,7 @@ public class PageSetup {
 	public Vector2 CellPosAt(int x,int y)
 	{
 		var s=CellSize;
-		var pos=new Vector2(s.x*(x+0.5f),s.y*(y+0.5f))+LbBorder;
-		return pos;
+		return new Vector2(s.x*(x+0.5f),s.y*(y+0.5f))+LbBorder;
 	}
 
 	public void ForeachCells(Action<Vector2> func)

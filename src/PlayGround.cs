@@ -91,8 +91,7 @@ public class PlayGround : MonoBehaviour {
 	public Vector3 GetItemGenPosition(PageSetup pageSetup)
 	{
 		bool found;
-		var pos=GetItemGenPosition(pageSetup,out found);
-		return pos;
+		return GetItemGenPosition(pageSetup,out found);
 	}
 
 	/// <summary>

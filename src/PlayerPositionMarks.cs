@@ -95,7 +95,7 @@ public class PlayerPositionMarks : MonoBehaviour {
 						marks[markIdx] = m;
 					}
 
-					Vector3 p = new Vector3((float)j, 0, (float)i);
+					Vector3 p = new Vector3(j, 0, i);
 					m.transform.parent = this.transform;
 					m.transform.localPosition = p;
 					m.transform.localScale = Vector3.one*0.85f;

@@ -26,9 +26,7 @@ public class RelaxMode
 
 	public override PageSetup GetPageSetup(int pageNum)
 	{
-		PageSetup setup;
-
-		setup = new PageSetup();
+		PageSetup setup = new PageSetup();
 
         setup.ResetToDefault();
 		
@@ -114,9 +112,7 @@ public class RelaxMode
             return null;
         }
 
-        ItemControl item = PlayGround.Instance.CreateItem(pos, itemType);
-
-        return item;
+        return PlayGround.Instance.CreateItem(pos, itemType);
     }
 
     protected Vector3 GetItemGenPosition(PageSetup pageSetup)
@@ -266,9 +262,7 @@ public class RelaxMode
             }
         }
 
-        ItemType type = (ItemType)Random.Range(startIndex, count);
-
-        return type;
+        return (ItemType)Random.Range(startIndex, count);
     }
 
     protected void CreateRandomItem(PageSetup pageSetup, int nextPageNum)

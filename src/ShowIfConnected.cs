@@ -22,7 +22,7 @@ public class ShowIfConnected : MonoBehaviour {
 		} else {
 			// The handler is subscribed only when not yet connected at Start. If connected then,
 			// later status changes are not followed.
-			GameCenter.Instance.onConnectionStatusChanged += new System.Action(OnConnectionStatusChanged);
+			GameCenter.Instance.onConnectionStatusChanged += OnConnectionStatusChanged;
 		}
 	}
 

@@ -1,8 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// Shows the next-character page index and that character's texture, only while playing in arcade
-/// mode.
+/// Shows the gold needed for the next character and that character's texture, only while playing
+/// in arcade mode.
 /// </summary>
 public class NextCharUI : MonoBehaviour {
 	public Transform itemLink;
@@ -25,10 +25,10 @@ public class NextCharUI : MonoBehaviour {
 			HideUI();
 			return;
 		}
-		int nextPageIndex;
+		int nextGoldCount;
 		int charIndex;
-		bool nextChar = GameData.Instance.GetNextChar(out nextPageIndex, out charIndex);
-		textLink.Text = nextPageIndex.ToString();
+		bool nextChar = GameData.Instance.GetNextChar(out nextGoldCount, out charIndex);
+		textLink.Text = nextGoldCount.ToString();
 		// Places the character just right of the number: text right edge plus 0.4 of its x scale
 		// (0.8 * 0.5), keeping its own y. Extends stays zero until the NumberUI has run Start.
 		Vector3 ps = textLink.transform.TransformPoint(Vector3.right * textLink.Extends.x);

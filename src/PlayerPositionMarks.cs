@@ -74,10 +74,10 @@ public class PlayerPositionMarks : MonoBehaviour {
 		numRows = pageSetup.NumRows;
 		numCols = pageSetup.NumCols;
 
-		int pos = numRows*numCols;
+		int markCount = numRows*numCols;
 		
-		if (marks.Capacity < pos) {
-			marks.Capacity = pos;
+		if (marks.Capacity < markCount) {
+			marks.Capacity = markCount;
 		}
 
 		for (int i=0; i<numRows; i++) {
@@ -110,7 +110,7 @@ public class PlayerPositionMarks : MonoBehaviour {
 
 		// Slots beyond the new grid are destroyed but kept in the list, so a larger grid later
 		// reuses the indices.
-		for (int i=pos; i<marks.Count; i++) {
+		for (int i=markCount; i<marks.Count; i++) {
 			Destroy(marks[i]);
 			marks[i] = null;
 		}
